@@ -58,6 +58,6 @@ public static class Extensions
     public static IEnumerable<T> Except<T>(this IEnumerable<T> inParam, params T[] exept)
     {
         // Set difference: duplicates in inParam are also removed.
-        return inParam.Except(exept);
+        return Enumerable.Except(inParam, exept);
     }
 }

@@ -9,5 +9,4 @@ namespace Solrevan
     public delegate void ProcessingSound(SoundTrack track);
     public delegate void CompleteSound(SoundTrack track, float time_offset);
     public enum WalkDirection { left, right, none, inverse};
-    public enum GameHard {easy, hard}
 }
