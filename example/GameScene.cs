@@ -12,6 +12,8 @@ public static class GameScene
 
     public static void Load()
     {
+        // The loader's fixed URL reaches the asset server's replacement on this machine through the proxy setting.
+        System.Environment.SetEnvironmentVariable("http_proxy", AssetServer.Start());
         StandIn.Reset();
         RegisterPrefabs();
         StandIn.RegisterScene(Name, Build);

@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.Globalization;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Solrevan;
@@ -42,7 +44,17 @@ public static class Program
         switch (_args[0])
         {
             case "wait":
-                StandIn.Run(Number(_args[1]));
+                // Frames keep to the clock, as the engine's do, so downloads have their time.
+                Stopwatch clock = Stopwatch.StartNew();
+                for (int i = 1; i <= Math.Round(Number(_args[1]) * 60); i++)
+                {
+                    StandIn.Frame(1 / 60f);
+                    int ahead = (int)(i * 1000 / 60f - clock.ElapsedMilliseconds);
+                    if (ahead > 0)
+                    {
+                        Thread.Sleep(ahead);
+                    }
+                }
                 break;
             case "click":
                 StandIn.PressMouse(Camera.main.WorldToScreenPoint(new Vector3(Number(_args[1]), Number(_args[2]), 0)));
