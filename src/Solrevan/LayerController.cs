@@ -142,7 +142,7 @@ public class LayerController : MonoBehaviour {
                     curDeltaCounter += layerStep;
                 }
             }
-            else
+            else if (!list_LayerElements[i].iAmChild)
             {
                 list_LayerElements[i].ReturnDefault__OrderInLayer();
             }

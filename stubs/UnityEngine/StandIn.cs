@@ -24,6 +24,10 @@ namespace UnityEngine
         public static void Reset()
         {
             ClearScene();
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+            }
             objects.Clear();
             coroutines.Clear();
             destroys.Clear();
@@ -277,10 +281,12 @@ namespace UnityEngine
             {
                 return;
             }
+            // Tested once, before anything is marked: a destroyed object equals null.
             GameObject go = _obj as GameObject;
+            bool whole = !ReferenceEquals(go, null);
             Component comp = _obj as Component;
             List<Component> dying = new List<Component>();
-            if (go != null)
+            if (whole)
             {
                 foreach (GameObject g in go.transform.Tree())
                 {
@@ -308,13 +314,13 @@ namespace UnityEngine
             {
                 c.destroyed = true;
                 c.go.components.Remove(c);
-                if (go != null)
+                if (whole)
                 {
                     c.go.destroyed = true;
                     objects.Remove(c.go);
                 }
             }
-            if (go != null && go.transform.parent_ != null)
+            if (whole && go.transform.parent_ != null)
             {
                 go.transform.parent_.children.Remove(go.transform);
             }
