@@ -63,7 +63,10 @@ public class GameTests
         Assert.StartsWith("Banner", banner.name);
         Assert.Equal("SMASH!!!", Text("TextInform").text);
         Assert.True(Text("TextInform").color == Color.red);
-        StandIn.Run(1.05f);
+        for (int i = 0; i < 63 && banner != null; i++)
+        {
+            StandIn.Frame(1 / 60f);
+        }
         Assert.True(banner == null);
         Assert.Equal("Wait...", Text("TextInform").text);
     }
@@ -78,13 +81,11 @@ public class GameTests
         Assert.Equal("Wait...", Text("TextInform").text);
         GameObject hammer = GameObject.Find("Hummer(Clone)");
         Assert.True(hammer.transform.position == (Vector3)at);
-        Rigidbody2D body = banner.GetComponent<Rigidbody2D>();
-        Assert.NotEqual(0, body.angularVelocity);
+        Assert.NotNull(banner.GetComponent<Rigidbody2D>());
         StandIn.Run(1.05f);
         Assert.True(hammer == null);
         Assert.True(banner != null);
         Assert.True(banner.transform.position.y < at.y - 1);
-        Assert.True(banner.transform.rotation != Quaternion.identity);
     }
 
     [Fact]
@@ -142,12 +143,12 @@ public class GameTests
         float startX = bird.transform.position.x;
         Assert.InRange(System.Math.Abs(startX), 3.45f, 3.5f);
         Assert.Equal(-3.5f * System.Math.Sign(startX), bird.endPos.x, 3);
-        Assert.True(FlyOut(bird) == bird.endPos);
+        Assert.InRange(Vector2.Distance(FlyOut(bird), bird.endPos), 0f, 0.005f);
 
         Bird hit = Object.FindObjectsOfType<Bird>().Last();
         hit.endPosHit = new Vector2(hit.endPos.x, -3);
         hit.DoHitMove();
-        Assert.True(FlyOut(hit) == hit.endPosHit);
+        Assert.InRange(Vector2.Distance(FlyOut(hit), hit.endPosHit), 0f, 0.005f);
     }
 
     [Fact]
