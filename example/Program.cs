@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Globalization;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
@@ -69,7 +70,7 @@ public static class Program
                 StandIn.Frame(1 / 60f);
                 break;
             case "talk":
-                Talker.instance.TalkQueue(_args[1..]);
+                Talker.instance.TalkQueue(_args.Skip(1).ToArray());
                 StandIn.Frame(1 / 60f);
                 break;
             case "show":

@@ -167,7 +167,6 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float angularVelocity;
-        public float gravityScale = 1;
 
         public void AddForce(Vector2 _force, ForceMode2D _mode = ForceMode2D.Force)
         {
@@ -181,7 +180,7 @@ namespace UnityEngine
 
         internal void Step(float _dt)
         {
-            velocity.y -= 9.81f * gravityScale * _dt;
+            velocity.y -= 9.81f * _dt;
             transform.position = transform.position + (Vector3)(velocity * _dt);
             transform.rotation = transform.rotation * Quaternion.Euler(0, 0, angularVelocity * _dt);
         }

@@ -48,8 +48,6 @@ namespace UnityEngine
         public static implicit operator Vector3(Vector2 _v) { return new Vector3(_v.x, _v.y, 0); }
         public static implicit operator Vector2(Vector3 _v) { return new Vector2(_v.x, _v.y); }
 
-        public override bool Equals(object _o) { return _o is Vector2 && this == (Vector2)_o; }
-        public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode(); }
         public override string ToString() { return string.Format("({0:F2}, {1:F2})", x, y); }
     }
 
@@ -119,8 +117,6 @@ namespace UnityEngine
         public static bool operator ==(Vector3 _a, Vector3 _b) { return (_a - _b).magnitude < 1e-5f; }
         public static bool operator !=(Vector3 _a, Vector3 _b) { return !(_a == _b); }
 
-        public override bool Equals(object _o) { return _o is Vector3 && this == (Vector3)_o; }
-        public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode(); }
         public override string ToString() { return string.Format("({0:F2}, {1:F2}, {2:F2})", x, y, z); }
     }
 
@@ -201,8 +197,6 @@ namespace UnityEngine
         public static bool operator ==(Quaternion _a, Quaternion _b) { return Math.Abs(Dot(_a, _b)) > 1 - 1e-6f; }
         public static bool operator !=(Quaternion _a, Quaternion _b) { return !(_a == _b); }
 
-        public override bool Equals(object _o) { return _o is Quaternion && this == (Quaternion)_o; }
-        public override int GetHashCode() { return w.GetHashCode(); }
     }
 
     public struct Color
@@ -238,8 +232,6 @@ namespace UnityEngine
 
         public static bool operator !=(Color _a, Color _b) { return !(_a == _b); }
 
-        public override bool Equals(object _o) { return _o is Color && this == (Color)_o; }
-        public override int GetHashCode() { return r.GetHashCode() ^ a.GetHashCode(); }
         public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
     }
 

@@ -36,11 +36,6 @@ namespace UnityEngine
             return !(_a == _b);
         }
 
-        public override string ToString()
-        {
-            return name + " (" + GetType().Name + ")";
-        }
-
         public static void Destroy(Object _obj, float _t = 0)
         {
             StandIn.ScheduleDestroy(_obj, _t);
@@ -273,12 +268,6 @@ namespace UnityEngine
         internal Vector3 localScale_ = Vector3.one;
         internal Transform parent_;
         internal List<Transform> children = new List<Transform>();
-
-        public Vector3 localPosition
-        {
-            get { return localPosition_; }
-            set { localPosition_ = value; }
-        }
 
         public Quaternion localRotation
         {
