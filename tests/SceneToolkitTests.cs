@@ -11,18 +11,14 @@ using Xunit;
 /// <summary>The toolkit's jobs that run in the start's scene: downloads and screenshots.</summary>
 public class SceneToolkitTests
 {
-    // Frames with real time between them, so the download has its time; stops when the loader is gone.
-    private static List<string> RunLoader()
+    // Frames with real time between them, so the download has its time; five seconds at the most.
+    private static void RunUntil(Func<bool> _done)
     {
-        List<string> labels = new List<string>();
-        AssetBundleLoader loader = UnityEngine.Object.FindObjectOfType<AssetBundleLoader>();
-        for (int i = 0; i < 500 && loader; i++)
+        for (int i = 0; i < 500 && !_done(); i++)
         {
             StandIn.Frame(1 / 60f);
-            labels.AddRange(StandIn.guiLabels);
             Thread.Sleep(10);
         }
-        return labels;
     }
 
     [Fact]
@@ -30,7 +26,13 @@ public class SceneToolkitTests
     {
         SoundEffectsController.list_sound_effects = new List<AudioClip>();
         GameScene.Load();
-        List<string> labels = RunLoader();
+        AssetBundleLoader loader = UnityEngine.Object.FindObjectOfType<AssetBundleLoader>();
+        List<string> labels = new List<string>();
+        RunUntil(() =>
+        {
+            labels.AddRange(StandIn.guiLabels);
+            return loader == null;
+        });
         Assert.Null(UnityEngine.Object.FindObjectOfType<AssetBundleLoader>());
         Assert.Contains("100", labels);
         Assert.Equal(new[] { "Again", "Hello", "Smash" }, SoundEffectsController.list_sound_effects.Select(c => c.name).OrderBy(n => n));
@@ -49,11 +51,7 @@ public class SceneToolkitTests
         try
         {
             GameScene.Load();
-            for (int i = 0; i < 500 && !output.ToString().Contains("had an error"); i++)
-            {
-                StandIn.Frame(1 / 60f);
-                Thread.Sleep(10);
-            }
+            RunUntil(() => output.ToString().Contains("had an error"));
         }
         finally
         {

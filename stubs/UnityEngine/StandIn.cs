@@ -145,17 +145,15 @@ namespace UnityEngine
             return result;
         }
 
+        /// <summary>FindObjectsOfType, less the disabled behaviours.</summary>
         internal static List<T> FindAll<T>() where T : Component
         {
             List<T> result = new List<T>();
-            foreach (GameObject go in SceneObjects(false))
+            foreach (T c in Object.FindObjectsOfType<T>())
             {
-                foreach (Component c in go.components)
+                if (!(c is Behaviour) || ((Behaviour)(Component)c).enabled)
                 {
-                    if (c is T && (!(c is Behaviour) || ((Behaviour)c).enabled))
-                    {
-                        result.Add((T)c);
-                    }
+                    result.Add(c);
                 }
             }
             return result;
