@@ -31,7 +31,10 @@ public static class AssetServer
         while (true)
         {
             TcpClient client = listener.AcceptTcpClient();
-            ThreadPool.QueueUserWorkItem(Answer, client);
+            // A thread of its own: a pool thread held by a blocking read starves the client's requests of the pool.
+            Thread answer = new Thread(Answer);
+            answer.IsBackground = true;
+            answer.Start(client);
         }
     }
 
