@@ -57,7 +57,7 @@ public class CameraController : MonoBehaviour
                 curCamera.orthographicSize = Mathf.MoveTowards(curCamera.orthographicSize, targetScale, Time.deltaTime * speedScale);
             }
 
-            isInMoveNow = Vector2.Distance(transform.position, posTarget) < 0.1f ? false : true;
+            isInMoveNow = Vector2.Distance(transform.position, posTarget + delta) < 0.1f ? false : true;
 
         }
 
@@ -83,7 +83,9 @@ public class CameraController : MonoBehaviour
                 curCamera.orthographicSize = Mathf.MoveTowards(curCamera.orthographicSize, targetScale, Time.deltaTime * speedScale);
             }
 
-            isInMoveNow = Vector2.Distance(transform.position, trFollowFarget.position) < 0.1f ? false : true;
+            isInMoveNow = Vector2.Distance(transform.position,
+                new Vector2(trFollowFarget.position.x + delta.x,
+                    clampY ? Mathf.Clamp(trFollowFarget.position.y, clampYmin, clampYmax) : trFollowFarget.position.y + delta.y)) < 0.1f ? false : true;
         }
     }
 

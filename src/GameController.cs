@@ -122,6 +122,7 @@ public class GameController : MonoBehaviour {
         {
             Destroy(item.gameObject);
         }
+        list_CurGlass.Clear();
 
         bannerCounter = 0;
         lifeCounter = 4;

@@ -21,7 +21,7 @@ public class LayerCameraLineTests
     }
 
     [Fact]
-    public void Layers_FollowHeightChildrenFollowParentsFlaggedKeepDefaults()
+    public void Layers_FollowHeightChildrenFollowParentsIgnoredKeepsDefaultLowerUpperGoBelowAbove()
     {
         StandIn.Reset();
         LayerWorker high = Worker("High", 2, null);
@@ -31,9 +31,11 @@ public class LayerCameraLineTests
         ignored.ignore = true;
         LayerWorker upper = Worker("Upper", 0, null, 9);
         upper.upper = true;
+        LayerWorker lower = Worker("Lower", 3, null, 5);
+        lower.lower = true;
         LayerController layers = new GameObject("Layers").AddComponent<LayerController>();
         StandIn.Run(0.6f);
-        Assert.Equal(new[] { 0, 1000, 2000, 7, 9 }, new[] { Order(high), Order(child), Order(low), Order(ignored), Order(upper) });
+        Assert.Equal(new[] { 0, 1000, 2000, 7, 7009, -995 }, new[] { Order(high), Order(child), Order(low), Order(ignored), Order(upper), Order(lower) });
 
         int count = layers.list_LayerElements.Count;
         layers.AddNewJustInstWorker(new GameObject("NoWorker"));
@@ -42,7 +44,8 @@ public class LayerCameraLineTests
         layers.AddNewJustInstWorker(top.gameObject);
         Assert.Contains(top, layers.list_LayerElements);
 
-        GameObject extra = new GameObject("Extra");
+        // A new renderer named like one the worker already holds.
+        GameObject extra = new GameObject("Low");
         extra.transform.parent = low.transform;
         extra.AddComponent<SpriteRenderer>();
         StandIn.Run(0.6f);
@@ -72,6 +75,11 @@ public class LayerCameraLineTests
         StandIn.Run(1);
         Assert.Equal(2, line.GetComponentsInChildren<SpriteRenderer>().Length);
         Assert.All(dots, d => Assert.True(d == null));
+
+        line.dotColor = Color.white;
+        line.StartBuild(start, end);
+        StandIn.Run(1);
+        Assert.All(line.GetComponentsInChildren<SpriteRenderer>(), d => Assert.True(d.color == Color.white));
     }
 
     [Fact]

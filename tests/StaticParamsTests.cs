@@ -70,9 +70,10 @@ public class StaticParamsTests
             GameObject carried = new GameObject("AutoFade");
             carried.AddComponent<Image>();
         });
+        new GameObject("Canvas").AddComponent<Canvas>();
         runner.StartCoroutine(StaticParams.AutoFade("Next", false));
         overlay = GameObject.Find("AutoFade").GetComponent<Image>();
-        Assert.True(overlay.GetComponentsInChildren<Canvas>().Length == 0 && overlay.transform.parent.GetComponent<Canvas>() != null);
+        Assert.True(overlay.GetComponentsInChildren<Canvas>().Length == 0 && overlay.transform.parent.GetComponent<Canvas>().sortingOrder == 10000);
         StandIn.Run(1.3f);
         Assert.Equal(1, lastAlpha);
         Assert.True(overlay == null && runner == null);

@@ -96,6 +96,11 @@ public class ToolkitTests
         Assert.Equal("end World", log.Last());
         Assert.False(talker.isTalkingNow);
         Assert.Null(Object.FindObjectOfType<AudioSource>());
+
+        // A phrase with no clip ends at once and the next one plays.
+        log.Clear();
+        talker.TalkQueue(new[] { "Nope", "Hello" });
+        Assert.Equal(new[] { "start Nope", "end Nope", "start Hello" }, log);
     }
 
     [Fact]
@@ -113,16 +118,17 @@ public class ToolkitTests
         }
 
         talker.StopTalkingAndClearQueue();
-        StandIn.Frame(0.01f);
         Assert.False(talker.isTalkingNow);
-        Assert.Null(Object.FindObjectOfType<AudioSource>());
 
+        // Queued right after the stop: it plays at once, and once, while the stopped track goes.
         log.Clear();
         talker.list_usedPhrases.Clear();
         talker.TalkQueue("World", true);
         talker.TalkQueue("World", true);
         talker.TalkQueueRandom(new[] { "World" }, true);
         Assert.Equal(new[] { "start World" }, log);
+        StandIn.Frame(0.01f);
+        Assert.Equal("World", Object.FindObjectsOfType<AudioSource>().Single().clip.name);
         StandIn.Run(1.1f);
         Assert.Equal(new[] { "start World", "end World" }, log);
     }

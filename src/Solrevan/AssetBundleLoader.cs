@@ -51,6 +51,9 @@ namespace Solrevan
 
         private void OnGUI()
         {
+            // No download yet while the cache is getting ready.
+            if (www == null)
+                return;
             int percent = (int)(www.progress * 100f);
             GUI.Label(new Rect(50, 50, 50, 50), percent.ToString());
         }

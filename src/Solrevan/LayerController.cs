@@ -145,6 +145,8 @@ public class LayerController : MonoBehaviour {
             else if (!list_LayerElements[i].iAmChild)
             {
                 list_LayerElements[i].ReturnDefault__OrderInLayer();
+                if (list_LayerElements[i].lower) temp_lowers.Add(list_LayerElements[i]);
+                if (list_LayerElements[i].upper) temp_hight.Add(list_LayerElements[i]);
             }
         }
 

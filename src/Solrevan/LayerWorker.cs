@@ -59,7 +59,7 @@ namespace Solrevan
             {
                 foreach (var item in list_defaultOrderParams)
                 {
-                    if (item == null)
+                    if (item.currentSprite == null)
                         continue;
                     item.currentSprite.sortingOrder = item.defaultOrderInLayer + _layerStep;
                 }
@@ -80,7 +80,7 @@ namespace Solrevan
                 
                 foreach (var item2 in list_defaultOrderParams)
                 {
-                    if (item2.currentSprite.name == item.name)
+                    if (item2.currentSprite == item)
                         isConains = false;
                 }
 

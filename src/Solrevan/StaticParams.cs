@@ -65,7 +65,6 @@ namespace Solrevan
         {
             GameObject go = new GameObject();
             go.transform.parent = CreateFadeCanvas().transform;
-            go.transform.parent = FindObjectOfType<Canvas>().transform;
             go.AddComponent<RectTransform>();
             go.AddComponent<Image>();
 

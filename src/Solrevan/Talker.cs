@@ -46,7 +46,7 @@ namespace Solrevan
 
         /// <summary>
         /// Raises OnTalkFinished for every queued phrase that has a track, even ones not yet
-        /// started, then empties the queue.
+        /// started, then empties the queue; a stopped track no longer advances it.
         /// </summary>
         public void StopTalkingAndClearQueue()
         {
@@ -58,10 +58,12 @@ namespace Solrevan
                     {
                         OnTalkFinished(tp);
                     }
+                    tp.track.destroy_action -= new DestroySound(soundDestroyEvent);
                     tp.track.AudioSrc.Stop();
                 }
             }
             list_TalkQueue.Clear();
+            isTalkingNow = false;
         }
 
 
@@ -98,16 +100,16 @@ namespace Solrevan
 
             TalkParams _tp = new TalkParams();
             _tp.targetName = _name;
+            // Added even when it starts playing right away, so the playing phrase stays at index
+            // 0 until its track ends.
+            list_TalkQueue.Add(_tp);
             // Only starts playback when nothing is playing; otherwise the phrase waits until the
             // current track is destroyed.
             if (!isTalkingNow)
             {
+                isTalkingNow = true;
                 DoTalk(_tp);
             }
-            // Added even when it started playing right away, so the playing phrase stays at index
-            // 0 until its track ends.
-            list_TalkQueue.Add(_tp);
-            isTalkingNow = true;
         }
 
         /// <summary>
@@ -149,12 +151,12 @@ namespace Solrevan
             TalkParams _tp = new TalkParams();
             _tp.targetName = lastRandomPhrase;
             list_usedPhrases.Add(lastRandomPhrase);
+            list_TalkQueue.Add(_tp);
             if (!isTalkingNow)
             {
+                isTalkingNow = true;
                 DoTalk(_tp);
             }
-            list_TalkQueue.Add(_tp);
-            isTalkingNow = true;
         }
 
         /// <summary>
@@ -175,8 +177,6 @@ namespace Solrevan
                     clip = e;
                 }
             }
-            // Without sound or a clip no track is attached, so soundDestroyEvent never fires for
-            // this phrase and the queue does not advance.
             if (StaticParams.isSound && clip)
             {
                 SoundTrack track = SoundTrack.PlaySound(clip);
@@ -187,6 +187,11 @@ namespace Solrevan
             if (OnTalkStarted!=null)
             {
                 OnTalkStarted(_tp);
+            }
+            // Without sound or a clip no track is attached: the phrase, the head of the queue, ends at once.
+            if (_tp.track == null)
+            {
+                soundDestroyEvent(null, false, 0, clip);
             }
         }
 

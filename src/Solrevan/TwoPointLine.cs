@@ -76,7 +76,11 @@ namespace Solrevan
         /// </summary>
         public void StartBuild(Transform _startPos, Transform _endPos, float _distBetwDots = 0.5f, Color _col = default(Color))
         {
-            dotColor = _col;
+            // Without a colour the dots keep the inspector's.
+            if (_col != default(Color))
+            {
+                dotColor = _col;
+            }
             FirstPoint = _startPos;
             SecondPoint = _endPos;
             distBetwDots = _distBetwDots;
