@@ -9,7 +9,7 @@ public class CameraController : MonoBehaviour
     public bool moveAllowed;
     bool needFollow;
     Vector2 posTarget;
-    Transform trFollowFarget;
+    Transform trFollowTarget;
 
     float targetScale;
     public float speedMove = 1f;
@@ -61,14 +61,14 @@ public class CameraController : MonoBehaviour
 
         }
 
-        else if (needFollow && trFollowFarget)
+        else if (needFollow && trFollowTarget)
         {
             if (currentCameraMovementType == CameraMovementType.lerp)
             {
                 transform.position =
                     Vector3.Lerp(transform.position,
-                    new Vector3(trFollowFarget.position.x + delta.x,
-                        clampY ? Mathf.Clamp(trFollowFarget.position.y, clampYmin, clampYmax) : trFollowFarget.position.y + delta.y, -10),
+                    new Vector3(trFollowTarget.position.x + delta.x,
+                        clampY ? Mathf.Clamp(trFollowTarget.position.y, clampYmin, clampYmax) : trFollowTarget.position.y + delta.y, -10),
                         Time.deltaTime * speedMove);
                 curCamera.orthographicSize = Mathf.Lerp(curCamera.orthographicSize, targetScale, Time.deltaTime * speedScale);
             }
@@ -77,15 +77,15 @@ public class CameraController : MonoBehaviour
 
                 transform.position =
                     Vector3.MoveTowards(transform.position,
-                    new Vector3(trFollowFarget.position.x + delta.x,
-                        clampY ? Mathf.Clamp(trFollowFarget.position.y, clampYmin, clampYmax) : trFollowFarget.position.y + delta.y, -10),
+                    new Vector3(trFollowTarget.position.x + delta.x,
+                        clampY ? Mathf.Clamp(trFollowTarget.position.y, clampYmin, clampYmax) : trFollowTarget.position.y + delta.y, -10),
                         Time.deltaTime * speedMove);
                 curCamera.orthographicSize = Mathf.MoveTowards(curCamera.orthographicSize, targetScale, Time.deltaTime * speedScale);
             }
 
             isInMoveNow = Vector2.Distance(transform.position,
-                new Vector2(trFollowFarget.position.x + delta.x,
-                    clampY ? Mathf.Clamp(trFollowFarget.position.y, clampYmin, clampYmax) : trFollowFarget.position.y + delta.y)) < 0.1f ? false : true;
+                new Vector2(trFollowTarget.position.x + delta.x,
+                    clampY ? Mathf.Clamp(trFollowTarget.position.y, clampYmin, clampYmax) : trFollowTarget.position.y + delta.y)) < 0.1f ? false : true;
         }
     }
 
@@ -133,7 +133,7 @@ public class CameraController : MonoBehaviour
     }
     public CameraController SetFollow(Transform _tr)
     {
-        trFollowFarget = _tr;
+        trFollowTarget = _tr;
         needFollow = true;
         return this;
     }
@@ -144,7 +144,7 @@ public class CameraController : MonoBehaviour
     }
     public void StopFollow()
     {
-        posTarget = trFollowFarget.transform.position;
+        posTarget = trFollowTarget.transform.position;
         needFollow = false;
     }
     //можно проверять, чтобы сделать задержку при тапе.
