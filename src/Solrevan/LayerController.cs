@@ -94,7 +94,7 @@ public class LayerController : MonoBehaviour {
         #region Инициализация и проверки
 
         List<LayerWorker> temp_lowers = new List<LayerWorker>();
-        List<LayerWorker> temp_hight = new List<LayerWorker>();
+        List<LayerWorker> temp_uppers = new List<LayerWorker>();
 
         //СОРТИРОВКА
 
@@ -146,7 +146,7 @@ public class LayerController : MonoBehaviour {
             {
                 list_LayerElements[i].ReturnDefault__OrderInLayer();
                 if (list_LayerElements[i].lower) temp_lowers.Add(list_LayerElements[i]);
-                if (list_LayerElements[i].upper) temp_hight.Add(list_LayerElements[i]);
+                if (list_LayerElements[i].upper) temp_uppers.Add(list_LayerElements[i]);
             }
         }
 
@@ -154,14 +154,14 @@ public class LayerController : MonoBehaviour {
         //для нижнего списка
         for (int i = 0; i < temp_lowers.Count; i++)
         {
-            temp_lowers[i].SetTemp__OrderInLayer(i + (-layerStep));
+            temp_lowers[i].SetTemp__OrderInLayer(i - layerStep);
         }
 
-        temp_hight.Sort((LayerWorker us1, LayerWorker us2) => us1.lowerUpperPosition.CompareTo(us2.lowerUpperPosition));
+        temp_uppers.Sort((LayerWorker us1, LayerWorker us2) => us1.lowerUpperPosition.CompareTo(us2.lowerUpperPosition));
         //дляя верхнего списка
-        for (int i = 0; i < temp_hight.Count; i++)
+        for (int i = 0; i < temp_uppers.Count; i++)
         {
-            temp_hight[i].SetTemp__OrderInLayer((list_LayerElements.Count + (i + 1)) * layerStep);
+            temp_uppers[i].SetTemp__OrderInLayer((list_LayerElements.Count + (i + 1)) * layerStep);
         }
 
         curDeltaCounter = 0;

@@ -76,15 +76,15 @@ namespace Solrevan
 
             foreach (var item in rens)
             {
-                bool isConains = true;
+                bool isNew = true;
                 
                 foreach (var item2 in list_defaultOrderParams)
                 {
                     if (item2.currentSprite == item)
-                        isConains = false;
+                        isNew = false;
                 }
 
-                if(isConains)
+                if(isNew)
                 {
                     OrdersLayerParams olp = new OrdersLayerParams();
                     olp.currentSprite = item;
