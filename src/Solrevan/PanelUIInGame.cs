@@ -3,8 +3,6 @@ namespace Solrevan
     public class PanelUIInGame : PanelUIBase
     {
 		public static PanelUIInGame instance;
-		public PanelUIInGame() { 
-		}
 		public override void Awake()
 		{
 			// Set before base.Awake so instance is already set during it; latest Awake wins.

@@ -57,8 +57,7 @@ namespace Solrevan
 
         public static bool CkeckIsThisAnimPlaying(Animator _animator, string _animationName)
         {
-            bool result = _animator.GetCurrentAnimatorStateInfo(0).IsName(_animationName);
-            return result;
+            return _animator.GetCurrentAnimatorStateInfo(0).IsName(_animationName);
         }
 
         public static IEnumerator AutoFade(string _scene, bool _isNeedAds)
@@ -501,9 +500,7 @@ namespace Solrevan
             var randomNumbers =
                 Enumerable.Range(0, _max).OrderBy(n => rnd.Next());
 
-            int[] newMas = randomNumbers.ToArray();
-
-            return newMas;
+            return randomNumbers.ToArray();
 
         }
 

@@ -118,7 +118,7 @@ namespace Solrevan
                 go.transform.parent = transform;
                 list_dots.Add(go);
                 // With count 0 the loop body never runs, so there is no division by zero here.
-                yield return new WaitForSeconds(time / (float)count);
+                yield return new WaitForSeconds(time / count);
             }
         }
 
